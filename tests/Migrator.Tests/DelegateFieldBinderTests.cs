@@ -67,8 +67,8 @@ namespace Migrator.Tests
         {
             MethodInfo speak = typeof(Animal).GetMethod("Speak");
 
-            DelegateFieldBinder.BindMethodToField(Type(typeof(SpeakCall)), Method(speak), Field("PublicSpeak"));
-            DelegateFieldBinder.BindMethodToField(Type(typeof(SpeakCall)), Method(speak), Field("InternalSpeak"));
+            DelegateFieldBinder.BindMethodToField(TypeToken(typeof(SpeakCall)), MethodToken(speak), FieldToken("PublicSpeak"));
+            DelegateFieldBinder.BindMethodToField(TypeToken(typeof(SpeakCall)), MethodToken(speak), FieldToken("InternalSpeak"));
 
             Assert.Equal("Rex is an animal", PublicSpeak(new Dog(), "Rex"));
             Assert.Equal("Rex is a dog", InternalSpeak(new Dog(), "Rex"));
@@ -77,7 +77,7 @@ namespace Migrator.Tests
         [Fact]
         public void BindMethodToField_StaticMethod_BindsDirectly()
         {
-            DelegateFieldBinder.BindMethodToField(Type(typeof(StaticCall)), Method(typeof(DelegateFieldBinderTests).GetMethod("Subtract")), Field("Sum"));
+            DelegateFieldBinder.BindMethodToField(TypeToken(typeof(StaticCall)), MethodToken(typeof(DelegateFieldBinderTests).GetMethod("Subtract")), FieldToken("Sum"));
 
             Assert.Equal(7, Sum(10, 3));
         }
@@ -85,7 +85,7 @@ namespace Migrator.Tests
         [Fact]
         public void BindMethodToField_StructMethod_ChangesCallersInstance()
         {
-            DelegateFieldBinder.BindMethodToField(Type(typeof(CounterCall)), Method(typeof(Counter).GetMethod("Add")), Field("CounterAdd"));
+            DelegateFieldBinder.BindMethodToField(TypeToken(typeof(CounterCall)), MethodToken(typeof(Counter).GetMethod("Add")), FieldToken("CounterAdd"));
             Counter counter = new Counter();
 
             CounterAdd(ref counter, 5);
@@ -97,7 +97,7 @@ namespace Migrator.Tests
         [Fact]
         public void BindConstructorToField_ReturnsNewInstance()
         {
-            DelegateFieldBinder.BindConstructorToField(Type(typeof(AnimalCreate)), Constructor(typeof(Dog).GetConstructor(System.Type.EmptyTypes)), Field("NewDog"));
+            DelegateFieldBinder.BindConstructorToField(TypeToken(typeof(AnimalCreate)), ConstructorToken(typeof(Dog).GetConstructor(Type.EmptyTypes)), FieldToken("NewDog"));
 
             Assert.IsType<Dog>(NewDog());
         }
@@ -108,8 +108,8 @@ namespace Migrator.Tests
             Type boxOfInt = typeof(Box<int>);
             int boxOfIntToken = TypeSpecToken(boxOfInt);
 
-            DelegateFieldBinder.BindGenericConstructorToField(Type(typeof(BoxCreate)), Constructor(boxOfInt.GetConstructor(new Type[] { typeof(int) })), boxOfIntToken, Field("NewBoxOfInt"));
-            DelegateFieldBinder.BindGenericMethodToField(Type(typeof(BoxGet)), Method(boxOfInt.GetMethod("Get")), boxOfIntToken, Field("BoxOfIntGet"));
+            DelegateFieldBinder.BindGenericConstructorToField(TypeToken(typeof(BoxCreate)), ConstructorToken(boxOfInt.GetConstructor(new Type[] { typeof(int) })), boxOfIntToken, FieldToken("NewBoxOfInt"));
+            DelegateFieldBinder.BindGenericMethodToField(TypeToken(typeof(BoxGet)), MethodToken(boxOfInt.GetMethod("Get")), boxOfIntToken, FieldToken("BoxOfIntGet"));
 
             Box<int> box = NewBoxOfInt(42);
             Assert.Equal(42, BoxOfIntGet(box));
@@ -120,22 +120,22 @@ namespace Migrator.Tests
             return a - b;
         }
 
-        private static int Type(Type type)
+        private static int TypeToken(Type type)
         {
             return type.MetadataToken ^ Key("TypeTokenKey");
         }
 
-        private static int Method(MethodInfo method)
+        private static int MethodToken(MethodInfo method)
         {
             return method.MetadataToken ^ Key("MethodTokenKey");
         }
 
-        private static int Constructor(ConstructorInfo constructor)
+        private static int ConstructorToken(ConstructorInfo constructor)
         {
             return constructor.MetadataToken ^ Key("ConstructorTokenKey");
         }
 
-        private static int Field(string name)
+        private static int FieldToken(string name)
         {
             FieldInfo field = typeof(DelegateFieldBinderTests).GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
             return field.MetadataToken ^ Key("FieldTokenKey");
