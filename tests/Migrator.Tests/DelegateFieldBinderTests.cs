@@ -56,7 +56,7 @@ namespace Migrator.Tests
 
         public static SpeakCall PublicSpeak;
         internal static SpeakCall InternalSpeak = null;
-        public static StaticCall Sum;
+        public static StaticCall Subtraction;
         public static CounterCall CounterAdd;
         public static AnimalCreate NewDog;
         public static BoxGet BoxOfIntGet;
@@ -77,9 +77,9 @@ namespace Migrator.Tests
         [Fact]
         public void BindMethodToField_StaticMethod_BindsDirectly()
         {
-            DelegateFieldBinder.BindMethodToField(TypeToken(typeof(StaticCall)), MethodToken(typeof(DelegateFieldBinderTests).GetMethod("Subtract")), FieldToken("Sum"));
+            DelegateFieldBinder.BindMethodToField(TypeToken(typeof(StaticCall)), MethodToken(typeof(DelegateFieldBinderTests).GetMethod("Subtract")), FieldToken("Subtraction"));
 
-            Assert.Equal(7, Sum(10, 3));
+            Assert.Equal(7, Subtraction(10, 3));
         }
 
         [Fact]
