@@ -145,7 +145,7 @@ internal class DelegateFieldBinder
 				il.Emit(OpCodes.Ldarg_3);
 				break;
 			default:
-				il.Emit(OpCodes.Ldarg_S, index);
+				il.Emit(OpCodes.Ldarg_S, (byte)index);
 				break;
 			}
 		}

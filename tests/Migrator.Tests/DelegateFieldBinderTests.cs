@@ -10,6 +10,11 @@ namespace Migrator.Tests
         {
             return name + " is an animal";
         }
+
+        public string Join(string first, string second, string third, string fourth)
+        {
+            return first + second + third + fourth;
+        }
     }
 
     public class Dog : Animal
@@ -48,6 +53,7 @@ namespace Migrator.Tests
     public class DelegateFieldBinderTests
     {
         public delegate string SpeakCall(object receiver, string name);
+        public delegate string JoinCall(object receiver, string first, string second, string third, string fourth);
         public delegate int StaticCall(int a, int b);
         public delegate void CounterCall(ref Counter receiver, int amount);
         public delegate Animal AnimalCreate();
@@ -56,6 +62,7 @@ namespace Migrator.Tests
 
         public static SpeakCall PublicSpeak;
         internal static SpeakCall InternalSpeak = null;
+        public static JoinCall AnimalJoin;
         public static StaticCall Subtraction;
         public static CounterCall CounterAdd;
         public static AnimalCreate NewDog;
@@ -72,6 +79,14 @@ namespace Migrator.Tests
 
             Assert.Equal("Rex is an animal", PublicSpeak(new Dog(), "Rex"));
             Assert.Equal("Rex is a dog", InternalSpeak(new Dog(), "Rex"));
+        }
+
+        [Fact]
+        public void BindMethodToField_InstanceMethodWithFourParameters_LoadsTheFifthArgument()
+        {
+            DelegateFieldBinder.BindMethodToField(TypeToken(typeof(JoinCall)), MethodToken(typeof(Animal).GetMethod("Join")), FieldToken("AnimalJoin"));
+
+            Assert.Equal("abcd", AnimalJoin(new Animal(), "a", "b", "c", "d"));
         }
 
         [Fact]
