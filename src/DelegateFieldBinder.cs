@@ -98,8 +98,7 @@ internal class DelegateFieldBinder
 		// method named, bypassing overrides.
 		il.Emit(field.IsAssembly ? OpCodes.Callvirt : OpCodes.Call, method);
 		il.Emit(OpCodes.Ret);
-		Delegate value = dynamicMethod.CreateDelegate(delegateType);
-		field.SetValue(null, value);
+		field.SetValue(null, dynamicMethod.CreateDelegate(delegateType));
 	}
 
 	private static void WriteConstructorDelegate(FieldInfo field, Type delegateType, ConstructorInfo constructor)
@@ -119,8 +118,7 @@ internal class DelegateFieldBinder
 		EmitLoadArguments(il, 0, count);
 		il.Emit(OpCodes.Newobj, constructor);
 		il.Emit(OpCodes.Ret);
-		Delegate value = dynamicMethod.CreateDelegate(delegateType);
-		field.SetValue(null, value);
+		field.SetValue(null, dynamicMethod.CreateDelegate(delegateType));
 	}
 
 	/// <summary>
